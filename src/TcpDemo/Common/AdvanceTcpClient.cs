@@ -10,7 +10,32 @@ using System.Threading.Tasks;
 
 namespace TcpDemo.Common
 {
-    public class AnsycTcpClient : IDisposable
+    public delegate void OnServerConnected(AdvanceTcpClient client);
+    public delegate void OnServerDataReceived(AdvanceTcpClient client, byte[] data, int offset, int count);
+    public delegate void OnServerDisconnected(AdvanceTcpClient client);
+    public delegate Task OnError(Exception ex);
+
+    public enum SocketStates
+    {
+        SsNone,
+        SsConnecting,
+        SsConnected,
+        SsClosed
+    }
+
+    public static class TAPExtensions
+    {
+        /// <summary>
+        /// Lets a task run on without awaiting it; its fault is observed so that it is not
+        /// rethrown as an unobserved task exception.
+        /// </summary>
+        public static void Done(this Task task)
+        {
+            task.ContinueWith(t => t.Exception, TaskContinuationOptions.OnlyOnFaulted);
+        }
+    }
+
+    public class AdvanceTcpClient : IDisposable
     {
         private TcpClient _tcpClient;
         private readonly IPEndPoint _remoteEndPoint;
@@ -44,14 +69,14 @@ namespace TcpDemo.Common
         /// </summary>
         public int ConnectTimeout { get; set; } = 15000;
 
-        public AnsycTcpClient(IPAddress remoteAddress, int remotePort, OnServerConnected onServerConnected,
+        public AdvanceTcpClient(IPAddress remoteAddress, int remotePort, OnServerConnected onServerConnected,
             OnServerDataReceived onServerDataReceived, OnServerDisconnected onServerDisconnected, OnError onError)
             : this(new IPEndPoint(remoteAddress, remotePort), onServerConnected, onServerDataReceived,
                 onServerDisconnected, onError)
         {
         }
 
-        public AnsycTcpClient(IPAddress remoteAddress, int remotePort, IPAddress localAddress, int localPort,
+        public AdvanceTcpClient(IPAddress remoteAddress, int remotePort, IPAddress localAddress, int localPort,
             OnServerConnected onServerConnected, OnServerDataReceived onServerDataReceived,
             OnServerDisconnected onServerDisconnected, OnError onError)
             : this(new IPEndPoint(remoteAddress, remotePort), new IPEndPoint(localAddress, localPort),
@@ -59,7 +84,7 @@ namespace TcpDemo.Common
         {
         }
 
-        public AnsycTcpClient(
+        public AdvanceTcpClient(
             IPEndPoint remoteEndPoint, IPEndPoint localEndPoint,
             OnServerConnected onServerConnected,
             OnServerDataReceived onServerDataReceived,
@@ -76,7 +101,7 @@ namespace TcpDemo.Common
             _onError = onError;
         }
 
-        public AnsycTcpClient(IPEndPoint remoteEndPoint, OnServerConnected onServerConnected,
+        public AdvanceTcpClient(IPEndPoint remoteEndPoint, OnServerConnected onServerConnected,
             OnServerDataReceived onServerDataReceived, OnServerDisconnected onServerDisconnected, OnError onError)
             : this(remoteEndPoint, null, onServerConnected, onServerDataReceived, onServerDisconnected, onError)
         {
@@ -170,9 +195,21 @@ namespace TcpDemo.Common
             }
         }
 
-        public void Disconnect()
+        /// <summary>
+        /// Closes the link and runs the disconnect handler once. With inBackground the close runs
+        /// on the thread pool, so a caller that the handler waits on (the thread that sends a
+        /// file) goes on at once.
+        /// </summary>
+        public void Disconnect(bool inBackground)
         {
-            Close(true);
+            if (inBackground)
+            {
+                Task.Run(() => Close(true));
+            }
+            else
+            {
+                Close(true);
+            }
         }
 
         /// <summary>
@@ -411,7 +448,7 @@ namespace TcpDemo.Common
             {
                 if (CanWrite)
                 {
-                    _netStream?.WriteAsync(data, offset, count);
+                    await _netStream?.WriteAsync(data, offset, count);
                 }
             }
             catch (Exception)
@@ -433,7 +470,7 @@ namespace TcpDemo.Common
             {
                 if (disposing)
                 {
-                    Disconnect();
+                    Disconnect(false);
                 }
 
                 disposedValue = true;
