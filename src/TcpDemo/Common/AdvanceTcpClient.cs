@@ -138,7 +138,6 @@ namespace TcpDemo.Common
                 // stops because _state is no longer SsConnected.
                 _cancelTokenSource?.Cancel();
                 Thread.Sleep(50);
-                Shutdown();
                 if (shallNotifyUserSide)
                 {
                     try
@@ -150,8 +149,9 @@ namespace TcpDemo.Common
                         HandleError(ex);
                     }
                 }
-                // Clean runs after the callback so the handler still sees the live client through
-                // Connected, RemoteEndPoint and LocalEndPoint.
+                // Shutdown and Clean run after the callback so the handler still sees the live
+                // client through Connected, RemoteEndPoint and LocalEndPoint.
+                Shutdown();
                 Clean();
             }
         }
