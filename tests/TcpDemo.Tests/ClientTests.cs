@@ -48,7 +48,10 @@ namespace TcpDemo.Tests
                 Assert.Equal(0, stream.Read(buffer, 0, 4));
             }
 
-            // The same client connects again; a close in the background runs the handler once.
+            // The same client connects again, as the form's next Connect does some time later, once
+            // the receive loop of the closed link has ended; a close in the background runs the
+            // handler once.
+            Thread.Sleep(300);
             client.Connect(8192, 16384, 0, 0, true, 0, true, 3000, false).Wait();
             using (listener.AcceptTcpClient())
             {
