@@ -20,7 +20,7 @@ namespace TcpDemo
         {
             if (!System.IO.File.Exists(filePath))
             {
-                throw new ArgumentNullException("This filePath parameter is invalid.");
+                throw new FileNotFoundException("This filePath parameter is invalid.", filePath);
             }
 
             _name = filePath;
@@ -40,11 +40,19 @@ namespace TcpDemo
         }
 
         /// <summary>
-        /// Returns the same stream as ReadStream, so reads and writes share one position.
+        /// Returns the same stream as ReadStream, so reads and writes share one position. It is
+        /// opened again when CloseStream has disposed it after a read.
         /// </summary>
         public Stream WriteStream
         {
-            get { return _stream; }
+            get
+            {
+                if (!_stream.CanRead)
+                {
+                    _stream = new FileStream(_name, FileMode.Open);
+                }
+                return _stream;
+            }
         }
 
         public void CloseStream(Stream stream)

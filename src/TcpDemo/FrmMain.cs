@@ -33,7 +33,7 @@ namespace TcpDemo
         /// </summary>
         private bool isDataFrame = false;
         /// <summary>
-        /// Set once the JSON control command is sent, and cleared on disconnect.
+        /// Set as the JSON control command goes out, and cleared on disconnect.
         /// </summary>
         private bool hasSendControlCommand = false;
         private PlayAudioFile playAudioFile = null;
@@ -182,7 +182,7 @@ namespace TcpDemo
                                 // sent. Without it, G.722 frames are dropped.
                                 if (g722Obj != null)
                                 {
-                                    buffer = g722Obj.Decode(data, count);
+                                    buffer = g722Obj.Decode(data, offset, count);
                                 }
                                 break;
                             default:
@@ -776,16 +776,13 @@ namespace TcpDemo
                     soundCardManager?.Stop();
                 }
 
-                // An existing client is disconnected and reused rather than recreated. ip and port
-                // are passed to the client only when it is first created.
+                // An existing client is disconnected, and a new one is made for the ip and port
+                // entered now.
                 if (tcpClient != null)
                 {
                     tcpClient.Disconnect(false);
                 }
-                else
-                {
-                    tcpClient = new AdvanceTcpClient(ip, port, DoServerConnected, DoServerDataReceived, DoServerDisconnected, null);
-                }
+                tcpClient = new AdvanceTcpClient(ip, port, DoServerConnected, DoServerDataReceived, DoServerDisconnected, null);
                 if (ListBoxStatus.Items.Count > 0)
                     DisplayStatusInfo("- - - - - - - - - - - - - - - - - - - - - - - - - - -");
                 // This blocks the UI thread for up to 3000 ms, and a timeout is reported as a
@@ -815,10 +812,10 @@ namespace TcpDemo
                         }
                         System.Threading.Thread.Sleep(100);
                         string cmd = JsonConvert.SerializeObject(cmdCtrlObj);
-                        TAPExtensions.Done(tcpClient.SendAsync(cmd));
                         // Only after this flag is set does a status reply with result 200 start
-                        // the stream.
+                        // the stream, so it is set before the command goes out.
                         hasSendControlCommand = true;
+                        TAPExtensions.Done(tcpClient.SendAsync(cmd));
                         DisplayStatusInfo(string.Format("Client: {0} --> ", tcpClient.LocalEndPoint), cmd);
                     }
                     else

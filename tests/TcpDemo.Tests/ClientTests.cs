@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -65,6 +66,31 @@ namespace TcpDemo.Tests
         }
 
         [Fact]
+        public void TheDeviceClosingTheLinkOrAFailedSendRunsTheDisconnectHandler()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            int disconnected = 0;
+            var client = new AdvanceTcpClient(IPAddress.Loopback, port, null, null, c => Interlocked.Increment(ref disconnected), null);
+            client.Connect(8192, 16384, 0, 0, true, 0, true, 3000, false).Wait();
+            listener.AcceptTcpClient().Close();
+            Assert.True(FormDriver.WaitFor(() => disconnected == 1, 3000));
+            Assert.False(client.Connected);
+
+            // A send that fails faults its task and closes the link with the handler run.
+            Thread.Sleep(300);
+            client.Connect(8192, 16384, 0, 0, true, 0, true, 3000, false).Wait();
+            using (listener.AcceptTcpClient())
+            {
+                client.Shutdown();
+                Assert.IsType<IOException>(Fault(client.SendAsync(new byte[] { 1 })));
+                Assert.Equal(2, disconnected);
+            }
+            listener.Stop();
+        }
+
+        [Fact]
         public void SendAsyncChecksArgumentsBeforeState()
         {
             var client = new AdvanceTcpClient(IPAddress.Loopback, 1, null, null, null, null);
@@ -100,6 +126,12 @@ namespace TcpDemo.Tests
             Assert.Equal(7, buffer.Read(read, 1, 10));
             Assert.Equal(new byte[] { 1, 5, 6, 7, 8, 9, 10, 11 }, read);
             Assert.Equal(0, buffer.BufferReadSize);
+
+            // A write of all the free space keeps every byte readable.
+            var full = new CircleBuffer(4);
+            int free = full.BufferWriteSize;
+            full.Write(new byte[] { 1, 2, 3, 4 }, 0, free);
+            Assert.Equal(free, full.BufferReadSize);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace TcpDemo.Tests
             {
                 byte[] data = encoder.Encode(tone.Skip(frame * 320).Take(320).ToArray());
                 Assert.Equal(160, data.Length);
-                short[] samples = decoder.Decode(data, data.Length);
+                short[] samples = decoder.Decode(data, 0, data.Length);
                 Assert.Equal(320, samples.Length);
                 decoded = decoded.Concat(samples).ToArray();
             }

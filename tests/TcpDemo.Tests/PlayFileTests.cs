@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
@@ -65,6 +66,26 @@ namespace TcpDemo.Tests
 
                 Assert.Equal(File.ReadAllBytes(mp3), Audio.Saved(folder, "received2.mp3"));
                 Assert.Equal(File.ReadAllBytes(wave), Audio.Saved(folder, "received1.pcm"));
+            }
+        }
+
+        [Fact]
+        public void TagsReadThroughTheFileAbstractionCanBeSaved()
+        {
+            var opens = new Func<string, TagLib.File.IFileAbstraction>[] { p => new AudioDemo_Tcp.Common.CustomFileAbstraction(p), p => new CustomFileAbstraction(p) };
+            foreach (var open in opens)
+            {
+                string mp3 = Path.Combine(Audio.Folder(), "tone.mp3");
+                File.Copy(Path.Combine("data", "tone.mp3"), mp3);
+                using (var file = TagLib.File.Create(open(mp3)))
+                {
+                    file.Tag.Title = "Tone";
+                    file.Save();
+                }
+                using (var file = TagLib.File.Create(mp3))
+                {
+                    Assert.Equal("Tone", file.Tag.Title);
+                }
             }
         }
     }

@@ -20,7 +20,8 @@ namespace TcpDemo.Tests
             string folder = Audio.Folder();
             string speaker = Path.Combine(folder, "speaker.wav");
             Environment.SetEnvironmentVariable("TCPDEMO_SPEAKER", speaker);
-            int port = Audio.StartDevice(Audio.Tone(Path.Combine(folder, "tone.wav"), 16000, 440, 3), folder);
+            string tone = Audio.Tone(Path.Combine(folder, "tone.wav"), 16000, 440, 3);
+            int port = Audio.StartDevice(tone, folder);
             using (var driver = new FormDriver())
             {
                 driver.Get<RadioButton>("radBtnRecord").Checked = true;
@@ -39,9 +40,12 @@ namespace TcpDemo.Tests
                 Assert.Equal(16000, rate);
                 Assert.True(Audio.HasTone(played, rate, 440));
 
-                driver.Connect(port);
+                // The next Connect goes to the port entered now.
+                int other = Audio.StartDevice(tone, folder);
+                driver.Connect(other);
                 Assert.True(FormDriver.WaitFor(() => driver.Get<Button>("btnDisconnect").Enabled));
                 Assert.Equal(2, Lines(driver.Log, "has connected."));
+                Assert.Contains("Server 127.0.0.1:" + other + " has connected.", driver.Log);
             }
         }
 
@@ -77,7 +81,7 @@ namespace TcpDemo.Tests
             Assert.True(Audio.HasTone(played, rate, 440));
             byte[] sent = Audio.Saved(folder, "received1.g722");
             Assert.True(sent.Length > 8000);
-            Assert.True(Audio.HasTone(new G722().Decode(sent, sent.Length), 16000, 1000));
+            Assert.True(Audio.HasTone(new G722().Decode(sent, 0, sent.Length), 16000, 1000));
         }
 
         [Fact]

@@ -13,10 +13,12 @@ namespace AudioDemo_Tcp.Codec
         private readonly G722CodecState _decodeState = new G722CodecState(64000, G722Flags.None);
         private readonly G722CodecState _encodeState = new G722CodecState(64000, G722Flags.None);
 
-        public short[] Decode(byte[] data, int count)
+        public short[] Decode(byte[] data, int offset, int count)
         {
+            var input = new byte[count];
+            Array.Copy(data, offset, input, 0, count);
             var samples = new short[count * 2];
-            int decoded = _codec.Decode(_decodeState, samples, data, count);
+            int decoded = _codec.Decode(_decodeState, samples, input, count);
             Array.Resize(ref samples, decoded);
             return samples;
         }

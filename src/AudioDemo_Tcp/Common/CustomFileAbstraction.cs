@@ -14,7 +14,7 @@ namespace AudioDemo_Tcp.Common
         {
             if (!File.Exists(filePath))
             {
-                throw new ArgumentNullException("This filePath parameter is invalid.");
+                throw new FileNotFoundException("This filePath parameter is invalid.", filePath);
             }
 
             _name = filePath;
@@ -33,14 +33,25 @@ namespace AudioDemo_Tcp.Common
             get { return _stream; }
         }
 
+        /// <summary>
+        /// The same stream as ReadStream, opened again when CloseStream has disposed it after a
+        /// read.
+        /// </summary>
         public Stream WriteStream
         {
-            get { return _stream; }
+            get
+            {
+                if (!_stream.CanRead)
+                {
+                    _stream = new FileStream(_name, FileMode.Open);
+                }
+                return _stream;
+            }
         }
 
         /// <summary>
         /// Disposing either property closes the one shared stream, and a repeated Dispose does
-        /// nothing.
+        /// nothing; a later WriteStream opens it again.
         /// </summary>
         public void CloseStream(Stream stream)
         {

@@ -282,13 +282,18 @@ namespace TcpDemo.Common
             {
                 _state = SocketStates.SsConnecting;
 
-                // A given local endpoint is bound to; otherwise the socket uses the remote address
-                // family, so an IPv6 remote gets an IPv6 socket.
+                // A given local endpoint is bound to once the options, address reuse among them,
+                // are set; otherwise the socket uses the remote address family, so an IPv6 remote
+                // gets an IPv6 socket.
                 _tcpClient = _localEndPoint != null
-                    ? new TcpClient(_localEndPoint)
+                    ? new TcpClient(_localEndPoint.AddressFamily)
                     : new TcpClient(_remoteEndPoint.Address.AddressFamily);
 
                 SetSocketOptions(recvBufferSize, sendBufferSize, recvTimeout, sendTimeout, isDelay, lingerTimeout, isKeepAlive, keepAliveInterval, reuseAddress);
+                if (_localEndPoint != null)
+                {
+                    _tcpClient.Client.Bind(_localEndPoint);
+                }
 
                 var awaiter = _tcpClient.ConnectAsync(_remoteEndPoint.Address, _remoteEndPoint.Port);
 
@@ -348,16 +353,17 @@ namespace TcpDemo.Common
                 try
                 {
                     byte[] payloadBuf = new byte[2048];
-                    // Polls the stream, reading only when data is waiting and otherwise sleeping
-                    // 10 ms; the loop ends once Close changes the state.
+                    // Polls the socket, reading only when data is waiting or the server has closed,
+                    // and otherwise sleeping 10 ms; the loop ends once Close changes the state or
+                    // the read finds the end of the stream.
                     while (_state == SocketStates.SsConnected)
                     {
-                        if (_netStream != null && _netStream.DataAvailable)
+                        if (_netStream != null && _tcpClient.Client.Poll(0, SelectMode.SelectRead))
                         {
                             var receiveCount = await _netStream.ReadAsync(payloadBuf, 0, payloadBuf.Length);
                             if (receiveCount == 0)
                             {
-                                continue;
+                                break;
                             }
 
                             try
@@ -384,7 +390,7 @@ namespace TcpDemo.Common
                 }
                 catch (Exception)
                 {
-                    await Close(false);
+                    await Close(true);
                 }
             }
             finally
@@ -453,7 +459,9 @@ namespace TcpDemo.Common
             }
             catch (Exception)
             {
-                await Close(false);
+                // A failed write closes the link with notification and faults the send.
+                await Close(true);
+                throw;
             }
         }
 
@@ -517,7 +525,10 @@ namespace TcpDemo.Common
             }
         }
 
-        public int BufferWriteSize => memorySize - BufferReadSize;
+        /// <summary>
+        /// One byte always stays free, so a full buffer is not taken for an empty one.
+        /// </summary>
+        public int BufferWriteSize => memorySize - BufferReadSize - 1;
 
         //参数Size表示缓存区的最大值
         public CircleBuffer(int aSize)
