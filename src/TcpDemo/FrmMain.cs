@@ -815,7 +815,7 @@ namespace TcpDemo
                         // Only after this flag is set does a status reply with result 200 start
                         // the stream, so it is set before the command goes out.
                         hasSendControlCommand = true;
-                        TAPExtensions.Done(tcpClient.SendAsync(cmd));
+                        tcpClient.SendAsync(cmd).Done();
                         DisplayStatusInfo(string.Format("Client: {0} --> ", tcpClient.LocalEndPoint), cmd);
                     }
                     else

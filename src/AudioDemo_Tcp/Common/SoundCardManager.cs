@@ -201,7 +201,7 @@ namespace AudioDemo_Tcp.Common
                     Buffer.BlockCopy(e.Buffer, 0, data, 0, e.BytesRecorded);
                     break;
             }
-            TAPExtensions.Done(client.SendAsync(data));
+            client.SendAsync(data).Done();
             _onProgress?.Invoke(WorkMode, false, (long)CalcDbBase(e.Buffer, 0, e.BytesRecorded));
         }
     }
