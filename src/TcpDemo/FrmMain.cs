@@ -546,7 +546,7 @@ namespace TcpDemo
                 // Clamps so the scan never reads past the end of the array when count overstates
                 // what is left.
                 if (count > command.Length - offset) count = command.Length - offset;
-                int flag = 0;
+                int depth = 0;
                 // Braces are counted without regard to quoted strings. The scan stops at the first
                 // '}' that brings the depth to zero or below, so a '}' before any '{' ends it at
                 // once. Example: {"a":{}}xyz at offset 0 returns 8.
@@ -555,14 +555,14 @@ namespace TcpDemo
                     if (command[i] == '{')
                     {
                         //json data begin
-                        flag++;
+                        depth++;
                     }
 
                     if (command[i] == '}')
                     {
                         //json data end
-                        flag--;
-                        if (flag <= 0)
+                        depth--;
+                        if (depth <= 0)
                         {
                             ret = (i - offset) + 1;
                             break;
