@@ -295,12 +295,12 @@ namespace TcpDemo.Common
                     _tcpClient.Client.Bind(_localEndPoint);
                 }
 
-                var awaiter = _tcpClient.ConnectAsync(_remoteEndPoint.Address, _remoteEndPoint.Port);
+                var connectTask = _tcpClient.ConnectAsync(_remoteEndPoint.Address, _remoteEndPoint.Port);
 
                 // Blocks the calling thread for up to ConnectTimeout milliseconds; false means the
                 // time ran out. If the connect attempt fails, Wait throws and the outer catch
                 // closes with notification and rethrows.
-                var success = awaiter.Wait(ConnectTimeout);
+                var success = connectTask.Wait(ConnectTimeout);
 
                 if (!success)
                 {
@@ -602,19 +602,19 @@ namespace TcpDemo.Common
             // Bytes left before the physical end. With size 8, start 6 and Count 4, two bytes are
             // read here, start wraps to 0 and the recursive call reads the other two into
             // startindex + 2.
-            var GuessCount = memorySize - bufferStart;
-            if (GuessCount > Count)
+            var countToEnd = memorySize - bufferStart;
+            if (countToEnd > Count)
             {
-                GuessCount = Count;
+                countToEnd = Count;
             }
 
-            memStream.Read(aBuffer, startindex, GuessCount);
-            bufferStart += GuessCount;
+            memStream.Read(aBuffer, startindex, countToEnd);
+            bufferStart += countToEnd;
 
             if (bufferStart >= memorySize)
             {
                 bufferStart -= memorySize;
-                Read(aBuffer, startindex + GuessCount, Count - GuessCount);
+                Read(aBuffer, startindex + countToEnd, Count - countToEnd);
             }
             return Count;
         }
@@ -632,19 +632,19 @@ namespace TcpDemo.Common
             memStream.Seek(bufferEnd, SeekOrigin.Begin);
             // Same split as Read: the first part fills up to the physical end and the rest wraps
             // to position 0.
-            var GuessCount = memorySize - bufferEnd;
-            if (GuessCount > Count)
+            var countToEnd = memorySize - bufferEnd;
+            if (countToEnd > Count)
             {
-                GuessCount = Count;
+                countToEnd = Count;
             }
 
-            memStream.Write(aBuffer, startindex, GuessCount);
-            bufferEnd += GuessCount;
+            memStream.Write(aBuffer, startindex, countToEnd);
+            bufferEnd += countToEnd;
 
             if (bufferEnd >= memorySize)
             {
                 bufferEnd -= memorySize;
-                Write(aBuffer, startindex + GuessCount, Count - GuessCount);
+                Write(aBuffer, startindex + countToEnd, Count - countToEnd);
             }
         }
     }
