@@ -390,7 +390,7 @@ namespace TcpDemo.Common
                 }
                 catch (Exception)
                 {
-                    await Close(true);
+                    // A failed read ends the loop; the finally block closes with notification.
                 }
             }
             finally
